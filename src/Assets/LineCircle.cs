@@ -1,0 +1,335 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System;
+
+public class LineCircle : MonoBehaviour {
+	void Start() {
+		Application.targetFrameRate = 60;
+
+		screenHeight = Camera.main.orthographicSize * 2.0f;
+		screenWidth = screenHeight * ((float)Screen.width / Screen.height);
+		screenSize = (screenHeight + screenWidth) * 0.5f;
+
+		oscillators = new Oscillator[]
+		{
+			new Oscillator(CircularFunction.Sine, 0.0f, 5, 2.0f),
+			new Oscillator(CircularFunction.Sine, 0.0f, 2 * Mathf.PI, 2.0f),
+			new Oscillator(CircularFunction.Sine, -5, 5, 2.0f),
+			new Oscillator(CircularFunction.Sine, -5, 5, 2.0f),
+			new Oscillator(CircularFunction.Sine, 0.2f, 2, 2.0f),
+			new Oscillator(CircularFunction.Sawtooth, 0.0f, 2 * Mathf.PI, 2.0f),
+			new Oscillator(CircularFunction.Sawtooth, 0.0f, 0.0f, 2.0f),
+			new Oscillator(CircularFunction.Sine, 1f, 1f, 2.0f),
+			new Oscillator(CircularFunction.Sine, 0.0f, 1.0f, 2.0f),
+			new Oscillator(CircularFunction.Sawtooth, 0.0f, 1.0f, 2.0f),
+		};
+
+		meshBuilder = new MeshBuilder(noLines * 2 * (int)((Mathf.Clamp01(lineLifetime) * shuffleTime) / Time.fixedDeltaTime), CreateMat(baseOpac), CreateMat(lineOpac));
+	
+		CreateNewLineCircle();
+		BuildCircle();
+	}
+
+	void UpdateCircle() {
+		Vector3 centerPos = Vector3.zero;
+		if (polar) {
+			centerPos = new Vector3(oscillators[0].Value * Mathf.Cos(oscillators[1].Value), oscillators[0].Value * Mathf.Sin(oscillators[1].Value), 0);
+		} else {
+			centerPos = new Vector3(oscillators[2].Value, oscillators[3].Value, 0);
+		}
+
+		transform.position = centerPos;
+		transform.rotation = Quaternion.Euler(0.0f, 0.0f, oscillators[5].Value * Mathf.Rad2Deg);
+		transform.localScale = Vector3.one * oscillators[4].Value;   // circle size
+	}
+
+	void BuildCircle() {
+		lines = new Line[noLines];
+		for (int i = 0; i < lines.Length; i++) {
+			float prog = (float)i / (float)lines.Length;		// progress through the circle 0 - 1
+			float rot = prog * 2 * Mathf.PI;					// line angle 
+			float hue = oscillators[9].Value + oscillators[8].Value * prog;                                    // line colour hue
+			hue %= 1.0f;
+			Vector3 norm = new Vector3(Mathf.Cos(rot), Mathf.Sin(rot), 0);                      // normalised line direction
+			lines[i] = new Line(norm, oscillators[7].Value, HSBColor.ToColor(new HSBColor(hue, 1.0f, 1.0f)), rot + oscillators[6].Value);
+		}
+	}
+
+	void Update() {
+		if (Input.GetKeyDown(KeyCode.C)) {
+			if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift)) {
+				shuffleCounter = float.PositiveInfinity;
+				hold = false;
+			} else {
+				hold = true;
+			}
+		} 
+		
+		if (Input.GetKeyDown(KeyCode.F12)) {
+			Application.CaptureScreenshot("LineCircles_" + DateTime.Now.Year + "-" + DateTime.Now.Month + "-"
+			              + DateTime.Now.Day + "_" + DateTime.Now.Hour + DateTime.Now.Minute + DateTime.Now.Second + ".png");
+		}
+
+		meshBuilder.DrawMesh();
+	}
+
+	void FixedUpdate() {
+
+		UpdateCircle();
+		BuildCircle();
+
+		meshBuilder.AddVertices(GetLinePositions(), GetColors());
+
+		UpdateShuffleCounter();
+	}
+
+	void UpdateShuffleCounter() {
+		if (!hold)
+			shuffleCounter += Time.fixedDeltaTime;
+		if (shuffleCounter > shuffleTime || meshBuilder.vertexWarning) {
+			shuffleCounter = 0;
+			hold = false;
+			StartCoroutine(FadeOut());
+		}
+	}
+
+	IEnumerator FadeOut() {
+		Material faderMat = GameObject.Find("Fader").GetComponent<Renderer>().material;
+
+		for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / fadeTime) {
+			faderMat.SetFloat("_Alpha",  lerpCubic(t));
+			shuffleCounter = 0;
+			yield return null;
+		}
+		faderMat.SetFloat("_Alpha", 1.0f);
+
+		CreateNewLineCircle();
+
+		for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / fadeTime) {
+			faderMat.SetFloat("_Alpha", 1.0f - lerpCubic(t));
+			shuffleCounter = 0;
+			yield return null;
+		}
+
+		faderMat.SetFloat("_Alpha", 0.0f);
+
+	}
+
+	void CreateNewLineCircle() {
+
+		bool chance = UnityEngine.Random.Range(0f, 1f) < 0.5f;
+
+		if (chance) {
+			polar = true;
+			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+				oscillators[0].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
+				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
+					oscillators[0].Amplitude = 0f;
+				} else {
+					oscillators[0].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
+					oscillators[0].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+				}
+			}
+			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+				oscillators[1].Center = UnityEngine.Random.Range(0, 2*Mathf.PI);
+				if (UnityEngine.Random.Range(0f, 1f) < 0.5f) {
+					if (oscillators[1].Function.Equals(CircularFunction.Sawtooth)) {
+						oscillators[1].Function = CircularFunction.Sine;
+					} else {
+						oscillators[1].Function = CircularFunction.Sawtooth;
+					}
+				}
+				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
+					oscillators[1].Amplitude = 0f;
+				} else {
+					oscillators[1].Amplitude = oscillators[1].Function.Equals(CircularFunction.Sawtooth) ? 2*Mathf.PI : UnityEngine.Random.Range(0, 2*Mathf.PI);
+					oscillators[1].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+				}
+			}
+
+		} else {
+			polar = false;
+			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+				oscillators[2].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
+				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
+					oscillators[2].Amplitude = 0f;
+				} else {
+					oscillators[2].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
+					oscillators[2].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+				}
+			}
+			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+				oscillators[3].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
+				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
+					oscillators[3].Amplitude = 0f;
+				} else {
+					oscillators[3].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
+					oscillators[3].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+				}
+			}
+		}
+
+		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+			oscillators[4].Center = UnityEngine.Random.Range(screenSize * minScaleBounds, screenSize * maxScaleBounds);
+			if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
+				oscillators[4].Amplitude = 0f;
+			} else {
+				oscillators[4].Amplitude = UnityEngine.Random.Range(screenSize * minScaleAmp, screenSize * maxScaleAmp);
+				oscillators[4].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+			} 
+		}
+
+		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+			oscillators[5].Center = UnityEngine.Random.Range(0, 2*Mathf.PI);
+			if (UnityEngine.Random.Range(0f, 1f) < 0.5f) {
+				if (oscillators[5].Function.Equals(CircularFunction.Sawtooth)) {
+					oscillators[5].Function = CircularFunction.Sine;
+				} else {
+					oscillators[5].Function = CircularFunction.Sawtooth;
+				}
+			}
+			if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
+				oscillators[5].Amplitude = 0f;
+			} else {
+				oscillators[5].Amplitude = oscillators[5].Function.Equals(CircularFunction.Sawtooth) ? 2*Mathf.PI : UnityEngine.Random.Range(0, 2*Mathf.PI);
+				oscillators[5].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+			}
+		}
+
+		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+			oscillators[8].Center = UnityEngine.Random.Range(0f, 1f);
+			oscillators[8].Amplitude = 0f;
+		}
+
+		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+			oscillators[9].Center = UnityEngine.Random.Range(0f, 1f);
+			oscillators[9].Amplitude = 0f;
+		}
+		
+
+		// no lines
+		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+			noLines = UnityEngine.Random.Range(3, maxNoLines);
+		}
+
+		// shuffle time
+		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
+			shuffleTime = UnityEngine.Random.Range(minShuffleTime, maxShuffleTime);
+		}
+
+
+		meshBuilder.Dispose();
+		meshBuilder = new MeshBuilder(noLines * 2 * (int)((Mathf.Clamp01(lineLifetime) * shuffleTime) / Time.fixedDeltaTime), CreateMat(baseOpac), CreateMat(lineOpac));
+		shuffleCounter = 0.0f;
+	}
+	
+	void DrawDebug() {
+		for (int i = 0; i < lines.Length; i++) {
+			Debug.DrawLine(lines[i].p1, lines[i].p2, new Color(lines[i].c.r, lines[i].c.g, lines[i].c.b, 0.1f), 5);
+			Debug.DrawLine(lines[i].p1, lines[i].p2, new Color(lines[i].c.r, lines[i].c.g, lines[i].c.b, 1.0f));
+		}
+	}
+
+	Vector3[] GetLinePositions() {
+		Vector3[] outVec = new Vector3[lines.Length * 2];
+		for (int i = 0; i < lines.Length; i++) {
+			outVec[i * 2] = transform.TransformPoint(lines[i].p1);
+			outVec[i * 2 + 1] = transform.TransformPoint(lines[i].p2);
+		}
+		return outVec;
+	}
+
+	Color[] GetColors() {
+		Color[] outVec = new Color[lines.Length];
+		for (int i = 0; i < lines.Length; i++) {
+			outVec[i] = lines[i].c;
+
+		}
+		return outVec;
+	}
+
+	Material CreateMat(float alpha) {
+		Material mat = new Material(Shader.Find("Custom/LineCircle"));
+		mat.SetFloat("_Factor", alpha);
+		return mat;
+	}
+
+
+	float lerpCubic(float t) {
+		if (t < 0.5f) {
+			return 4.0f * t * t * t;
+		} else {
+			t--;
+			return 4.0f * t * t * t + 1.0f;
+		}
+	}
+
+
+
+	private MeshBuilder meshBuilder;
+
+	private Line[] lines;
+
+	// settings
+	public int noLines = 12;
+	public float lineLifetime = 1.0f;
+	public float baseOpac = 0.05f;
+	public float lineOpac = 0.05f;
+	public bool polar = true;
+
+	public float shuffleTime = 8;
+	public float shuffleChance = 1;
+	public float defaultChance = 0.3f;
+
+	public int maxNoLines = 12;
+	
+	private float shuffleCounter = 0;
+	public float minShuffleTime = 5;
+	public float maxShuffleTime = 12;
+	private float fadeTime = 2.0f;
+	private bool hold = false;
+
+
+	// oscillator 0: center pos R
+	// oscillator 1: center pos T
+	// oscillator 2: center pos X
+	// oscillator 3: center pos Y
+	// oscillator 4: radius
+	// oscillator 5: circle rotation
+	// oscillator 6: line spread rotation
+	// oscillator 7: line lengths
+	// oscillator 8: colour range
+	// oscillator 9: colour offset
+	private const int posR = 0;
+	private const int posT = 1;
+	private const int posX = 2;
+	private const int posY = 3;
+	private const int radius = 4;
+	private const int circleRot = 5;
+	private const int lineRot = 6;
+	private const int lineLength = 7;
+	private const int colorRange = 8;
+	private const int colorOffset = 9;
+	public Oscillator[] oscillators;
+
+	public float maxPosAmp = 0.6f;
+	public float minPosBounds = -0.5f;
+	public float maxPosBounds = 0.5f;
+	public float maxFrequency = 0.5f;
+
+	public float minScaleBounds = 0.1f;
+	public float maxScaleBounds = 0.4f;
+	public float maxScaleAmp = 0.3f;
+
+	private float screenWidth;
+	private float screenHeight;
+	public float screenSize;
+	public float minPosAmp;
+	public float minFrequency;
+	public float minScaleAmp;
+
+
+
+
+}
