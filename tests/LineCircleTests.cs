@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,30 @@ public class LineCircleTests {
 		DateTime now = DateTime.Now;
 		Engine.Frame(KeyCode.F12);
 		Assert.Matches("Screenshot: LineCircles_" + now.Year + "-" + now.Month + "-" + now.Day + @"_\d{3,6}\.png", output.ToString());
+	}
+
+	[Fact]
+	public void TheVertexWarningStartsOneFadeAndOneNewPattern() {
+		Player.Load(false);
+		StringWriter output = new StringWriter(), errors = new StringWriter();
+		Console.SetOut(output);
+		Console.SetError(errors);
+		Engine.Frame(KeyCode.C);
+		while (!errors.ToString().Contains("forcing refresh")) {
+			Engine.Frame();
+			Assert.True(Time.time < 250);
+		}
+		output.GetStringBuilder().Clear();
+		int rises = 0, falls = 0;
+		float alpha = 0;
+		for (float end = Time.time + 4.5f; Time.time < end; alpha = Alpha()) {
+			Engine.Frame();
+			rises += alpha < 1 && Alpha() == 1 ? 1 : 0;
+			falls += alpha > 0 && Alpha() == 0 ? 1 : 0;
+		}
+		Assert.Single(Regex.Matches(output.ToString(), "MaxVerts"));
+		Assert.Equal(1, rises);
+		Assert.Equal(1, falls);
 	}
 
 	[Fact]

@@ -90,6 +90,7 @@ public class LineCircle : MonoBehaviour {
 		if (shuffleCounter > shuffleTime || meshBuilder.vertexWarning) {
 			shuffleCounter = 0;
 			hold = false;
+			meshBuilder.vertexWarning = false;
 			StartCoroutine(FadeOut());
 		}
 	}

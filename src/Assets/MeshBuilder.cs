@@ -57,7 +57,7 @@ public class MeshBuilder {
 				}
 			}
 		}
-		if (vertices.Count > 60000) {
+		if (vertices.Count > 60000 && vertices.Count - curVerts.Length <= 60000) {
 			vertexWarning = true;
 			Debug.LogError("Error! Vertex count approaching max limit - forcing refresh");
 		}
