@@ -36,7 +36,7 @@ namespace UnityEngine {
 
 		public string name;
 		public Transform transform;
-		public List<Component> components = new List<Component>();
+		internal List<Component> components = new List<Component>();
 	}
 
 	public class Component : Object {
@@ -125,7 +125,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public static List<GameObject> objects = new List<GameObject>();
+		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<IEnumerator> coroutines = new List<IEnumerator>();
 		private static double now;
 		private static double fixedTime;
