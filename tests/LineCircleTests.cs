@@ -59,9 +59,8 @@ public class LineCircleTests {
 
 	[Fact]
 	public void CHoldsThePatternAndShiftCFadesAtOnce() {
-		Player.Load(false);
+		LineCircle circle = Load();
 		Engine.Frame(KeyCode.C);
-		LineCircle circle = GameObject.Find("LineCircle").GetComponent<LineCircle>();
 		Assert.Equal(0f, Run(circle.shuffleTime + 3));
 		Engine.Frame(KeyCode.LeftShift, KeyCode.C);
 		Assert.True(Run(0.05f) > 0);
