@@ -33,12 +33,15 @@ public class OldSceneTests {
 	[Fact]
 	public void SpaceForcesAShuffle() {
 		LineCircleOld circle = Load();
-		Engine.Frame();
+		for (int frame = 2; frame < 7; frame++) {
+			Engine.Frame();
+		}
 		float[] centers = circle.parametersB.Select(p => p.center).ToArray();
 		float[] amplitudes = circle.parametersB.Select(p => p.amplitude).ToArray();
 		float[] periods = circle.parametersB.Select(p => p.period).ToArray();
-		// the third frame has a fixed step, where MeshBuilderOld reads Space
+		// the seventh frame has no fixed step; the eighth shuffles
 		Engine.Frame(KeyCode.Space);
+		Engine.Frame();
 		Assert.Equal(-1f, circle.lerpFactor);
 		Assert.Equal(centers, circle.parametersA.Select(p => p.center));
 		Assert.Equal(amplitudes, circle.parametersA.Select(p => p.amplitude));

@@ -19,9 +19,6 @@ public class MeshBuilderOld : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		if (Input.GetKeyDown(KeyCode.Space)) {
-			circle.lerpFactor = 1;
-		}
 		if (toLocalSpace) {
 			circle.TWOD = true;
 		}
@@ -86,6 +83,9 @@ public class MeshBuilderOld : MonoBehaviour {
 	}
 
 	void Update() {
+		if (Input.GetKeyDown(KeyCode.Space)) {
+			circle.lerpFactor = 1;
+		}
 		theMesh.vertices = vertices.ToArray();
 		theMesh.triangles = triangles.ToArray();
 		theMesh.colors = colors.ToArray();
