@@ -34,14 +34,14 @@ public class LineCircle : MonoBehaviour {
 	void UpdateCircle() {
 		Vector3 centerPos = Vector3.zero;
 		if (polar) {
-			centerPos = new Vector3(oscillators[0].Value * Mathf.Cos(oscillators[1].Value), oscillators[0].Value * Mathf.Sin(oscillators[1].Value), 0);
+			centerPos = new Vector3(oscillators[posR].Value * Mathf.Cos(oscillators[posT].Value), oscillators[posR].Value * Mathf.Sin(oscillators[posT].Value), 0);
 		} else {
-			centerPos = new Vector3(oscillators[2].Value, oscillators[3].Value, 0);
+			centerPos = new Vector3(oscillators[posX].Value, oscillators[posY].Value, 0);
 		}
 
 		transform.position = centerPos;
-		transform.rotation = Quaternion.Euler(0.0f, 0.0f, oscillators[5].Value * Mathf.Rad2Deg);
-		transform.localScale = Vector3.one * oscillators[4].Value;   // circle size
+		transform.rotation = Quaternion.Euler(0.0f, 0.0f, oscillators[circleRot].Value * Mathf.Rad2Deg);
+		transform.localScale = Vector3.one * oscillators[radius].Value;   // circle size
 	}
 
 	void BuildCircle() {
@@ -49,10 +49,10 @@ public class LineCircle : MonoBehaviour {
 		for (int i = 0; i < lines.Length; i++) {
 			float prog = (float)i / (float)lines.Length;		// progress through the circle 0 - 1
 			float rot = prog * 2 * Mathf.PI;					// line angle 
-			float hue = oscillators[9].Value + oscillators[8].Value * prog;                                    // line colour hue
+			float hue = oscillators[colorOffset].Value + oscillators[colorRange].Value * prog;                                    // line colour hue
 			hue %= 1.0f;
 			Vector3 norm = new Vector3(Mathf.Cos(rot), Mathf.Sin(rot), 0);                      // normalised line direction
-			lines[i] = new Line(norm, oscillators[7].Value, HSBColor.ToColor(new HSBColor(hue, 1.0f, 1.0f)), rot + oscillators[6].Value);
+			lines[i] = new Line(norm, oscillators[lineLength].Value, HSBColor.ToColor(new HSBColor(hue, 1.0f, 1.0f)), rot + oscillators[lineRot].Value);
 		}
 	}
 
@@ -124,88 +124,88 @@ public class LineCircle : MonoBehaviour {
 		if (chance) {
 			polar = true;
 			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-				oscillators[0].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
+				oscillators[posR].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
 				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
-					oscillators[0].Amplitude = 0f;
+					oscillators[posR].Amplitude = 0f;
 				} else {
-					oscillators[0].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
-					oscillators[0].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+					oscillators[posR].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
+					oscillators[posR].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
 				}
 			}
 			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-				oscillators[1].Center = UnityEngine.Random.Range(0, 2*Mathf.PI);
+				oscillators[posT].Center = UnityEngine.Random.Range(0, 2*Mathf.PI);
 				if (UnityEngine.Random.Range(0f, 1f) < 0.5f) {
-					if (oscillators[1].Function.Equals(CircularFunction.Sawtooth)) {
-						oscillators[1].Function = CircularFunction.Sine;
+					if (oscillators[posT].Function.Equals(CircularFunction.Sawtooth)) {
+						oscillators[posT].Function = CircularFunction.Sine;
 					} else {
-						oscillators[1].Function = CircularFunction.Sawtooth;
+						oscillators[posT].Function = CircularFunction.Sawtooth;
 					}
 				}
 				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
-					oscillators[1].Amplitude = 0f;
+					oscillators[posT].Amplitude = 0f;
 				} else {
-					oscillators[1].Amplitude = oscillators[1].Function.Equals(CircularFunction.Sawtooth) ? 2*Mathf.PI : UnityEngine.Random.Range(0, 2*Mathf.PI);
-					oscillators[1].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+					oscillators[posT].Amplitude = oscillators[posT].Function.Equals(CircularFunction.Sawtooth) ? 2*Mathf.PI : UnityEngine.Random.Range(0, 2*Mathf.PI);
+					oscillators[posT].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
 				}
 			}
 
 		} else {
 			polar = false;
 			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-				oscillators[2].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
+				oscillators[posX].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
 				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
-					oscillators[2].Amplitude = 0f;
+					oscillators[posX].Amplitude = 0f;
 				} else {
-					oscillators[2].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
-					oscillators[2].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+					oscillators[posX].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
+					oscillators[posX].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
 				}
 			}
 			if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-				oscillators[3].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
+				oscillators[posY].Center = UnityEngine.Random.Range(screenSize * minPosBounds, screenSize * maxPosBounds);
 				if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
-					oscillators[3].Amplitude = 0f;
+					oscillators[posY].Amplitude = 0f;
 				} else {
-					oscillators[3].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
-					oscillators[3].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+					oscillators[posY].Amplitude = UnityEngine.Random.Range(screenSize * minPosAmp, screenSize * maxPosAmp);
+					oscillators[posY].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
 				}
 			}
 		}
 
 		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-			oscillators[4].Center = UnityEngine.Random.Range(screenSize * minScaleBounds, screenSize * maxScaleBounds);
+			oscillators[radius].Center = UnityEngine.Random.Range(screenSize * minScaleBounds, screenSize * maxScaleBounds);
 			if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
-				oscillators[4].Amplitude = 0f;
+				oscillators[radius].Amplitude = 0f;
 			} else {
-				oscillators[4].Amplitude = UnityEngine.Random.Range(screenSize * minScaleAmp, screenSize * maxScaleAmp);
-				oscillators[4].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+				oscillators[radius].Amplitude = UnityEngine.Random.Range(screenSize * minScaleAmp, screenSize * maxScaleAmp);
+				oscillators[radius].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
 			} 
 		}
 
 		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-			oscillators[5].Center = UnityEngine.Random.Range(0, 2*Mathf.PI);
+			oscillators[circleRot].Center = UnityEngine.Random.Range(0, 2*Mathf.PI);
 			if (UnityEngine.Random.Range(0f, 1f) < 0.5f) {
-				if (oscillators[5].Function.Equals(CircularFunction.Sawtooth)) {
-					oscillators[5].Function = CircularFunction.Sine;
+				if (oscillators[circleRot].Function.Equals(CircularFunction.Sawtooth)) {
+					oscillators[circleRot].Function = CircularFunction.Sine;
 				} else {
-					oscillators[5].Function = CircularFunction.Sawtooth;
+					oscillators[circleRot].Function = CircularFunction.Sawtooth;
 				}
 			}
 			if (UnityEngine.Random.Range(0f, 1f) < defaultChance) {
-				oscillators[5].Amplitude = 0f;
+				oscillators[circleRot].Amplitude = 0f;
 			} else {
-				oscillators[5].Amplitude = oscillators[5].Function.Equals(CircularFunction.Sawtooth) ? 2*Mathf.PI : UnityEngine.Random.Range(0, 2*Mathf.PI);
-				oscillators[5].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
+				oscillators[circleRot].Amplitude = oscillators[circleRot].Function.Equals(CircularFunction.Sawtooth) ? 2*Mathf.PI : UnityEngine.Random.Range(0, 2*Mathf.PI);
+				oscillators[circleRot].Frequency = UnityEngine.Random.Range(minFrequency, maxFrequency);
 			}
 		}
 
 		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-			oscillators[8].Center = UnityEngine.Random.Range(0f, 1f);
-			oscillators[8].Amplitude = 0f;
+			oscillators[colorRange].Center = UnityEngine.Random.Range(0f, 1f);
+			oscillators[colorRange].Amplitude = 0f;
 		}
 
 		if (UnityEngine.Random.Range(0f, 1f) < shuffleChance) {
-			oscillators[9].Center = UnityEngine.Random.Range(0f, 1f);
-			oscillators[9].Amplitude = 0f;
+			oscillators[colorOffset].Center = UnityEngine.Random.Range(0f, 1f);
+			oscillators[colorOffset].Amplitude = 0f;
 		}
 		
 
