@@ -46,20 +46,20 @@ public class LineCircleOld {
 
 	private void buildCircle() {
 		lines = new Line[noLines];
-		Vector3 center = new Vector3(getParam(0) * Mathf.Cos(getParam(1)), getParam(0) * Mathf.Sin(getParam(1)), TWOD ? Time.time/1000 : 0);
-		float radius = getParam(2);
+		Vector3 center = new Vector3(getParam(centerR) * Mathf.Cos(getParam(centerT)), getParam(centerR) * Mathf.Sin(getParam(centerT)), TWOD ? Time.time/1000 : 0);
+		float radius = getParam(circleR);
 
 		for (int i = 0; i < lines.Length; i++) {
 			float prog = (float)i/lines.Length;
 			float rot = prog*PI*2;
-			rot += getParam(3);
-			float hue = prog*getParam(6);
-			hue += getParam(7);
+			rot += getParam(lineDist);
+			float hue = prog*getParam(colorRange);
+			hue += getParam(colorOffset);
 			hue %= 1;
 			if (hue < 0) {
 				hue++;
 			}
-			lines[i] = new Line(center + new Vector3(radius*Mathf.Cos(rot), radius*Mathf.Sin(rot), 0), getParam(5) * radius, HSBColor.ToColor(new HSBColor(hue, 1, 1, 1)), rot+getParam(4));
+			lines[i] = new Line(center + new Vector3(radius*Mathf.Cos(rot), radius*Mathf.Sin(rot), 0), getParam(lineLength) * radius, HSBColor.ToColor(new HSBColor(hue, 1, 1, 1)), rot+getParam(lineRot));
 		}
 	}
 
