@@ -133,7 +133,7 @@ public class LineCircleOld {
 
 	public Vector2 opacity = new Vector2(0.05f, 0.1f);
 
-	private float PI = 3.1415927f;
+	private float PI = Mathf.PI;
 
 	public float lerpFactor = -1;
 	private float waitPercentage = 1f;
