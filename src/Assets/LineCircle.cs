@@ -47,7 +47,7 @@ public class LineCircle : MonoBehaviour {
 	void BuildCircle() {
 		lines = new Line[noLines];
 		for (int i = 0; i < lines.Length; i++) {
-			float prog = (float)i / (float)lines.Length;		// progress through the circle 0 - 1
+			float prog = (float)i / lines.Length;		// progress through the circle 0 - 1
 			float rot = prog * 2 * Mathf.PI;					// line angle 
 			float hue = oscillators[colorOffset].Value + oscillators[colorRange].Value * prog;                                    // line colour hue
 			hue %= 1.0f;
